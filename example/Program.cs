@@ -27,7 +27,6 @@ public static class Program
     public static void Load()
     {
         mixer = new AudioMixer();
-        mixer.SetFloat("Volume", 0);
         for (int i = 0; i < fruits.Length; i++)
         {
             GameObject prefab = new GameObject("Fruit " + i) { tag = "Fruit" };

@@ -86,12 +86,13 @@ public class GameTests
     [Fact]
     public void ADroppedFruitInTheLimitSavesTheScoreAndReloads()
     {
-        GameObject fruit = Drop();
+        GameObject fruit = Drop(), limit = Program.Find("Limit");
         Player.IncreaseScore(7);
         Play($"limit {scene.IndexOf(fruit)}");
-        Touch(fruit, Program.Find("Limit"));
+        Touch(fruit, limit);
         Play($"limit {scene.IndexOf(fruit)}");
-        Assert.Equal((0, "7"), (Player.currentScore, Text("Best Score Text")));
+        limit.SendMessage("OnTriggerStay2D", fruit.GetComponent<Collider2D>());
+        Assert.Equal((0, "7", 0), (Player.currentScore, Text("Best Score Text"), SaveSystem.LoadBestScores()[1]));
     }
 
     [Fact]

@@ -5,10 +5,13 @@ public class Limit : MonoBehaviour
 {
     [SerializeField] private GameObject player;
 
+    private bool isGameOver;
+
     private void OnTriggerStay2D(Collider2D collision)
     {
-        if (collision.gameObject.CompareTag("Fruit") && collision.gameObject.GetComponent<Fruit>().hasBeenDropped)
+        if (!isGameOver && collision.gameObject.CompareTag("Fruit") && collision.gameObject.GetComponent<Fruit>().hasBeenDropped)
         {
+            isGameOver = true;
             SaveSystem.SaveBestScore(player.GetComponent<MovePlayer>().currentScore);
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
         }

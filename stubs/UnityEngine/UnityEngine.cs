@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, which can't be had here: what the scripts call and a host needs.
+// A plain stand-in for the Unity engine, which can't be had here.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -44,10 +44,10 @@ public class MovePlayer : MonoBehaviour
             Destroy(nextNextFruit);
             nextFruit.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
             nextFruit.GetComponent<Collider2D>().isTrigger = false;
-            Fruit physic = nextFruit.GetComponent<Fruit>();
-            if (physic != null)
+            Fruit fruit = nextFruit.GetComponent<Fruit>();
+            if (fruit != null)
             {
-                physic.movePlayer = this;
+                fruit.movePlayer = this;
             }
             LoadNextFruit();
             currentDelay = delay;
